@@ -114,7 +114,7 @@ namespace IndicatorTests
 		[Fact]
 		public void ChannelDrivesValueAndFormat()
 		{
-			TestChannel chan = new TestChannel { Value = Num(0), Description = "Tank", ToolTip = "Level" };
+			TestChannel chan = new TestChannel { Value = Num(5), Description = "Tank", ToolTip = "Level" };
 			Indicator ind = new Indicator { BackColor = Color.White };
 			ind.States.AddState(Color.Green);
 			ind.States[1].SingleValue = 5;
@@ -122,7 +122,6 @@ namespace IndicatorTests
 			ind.SourceChannel = chan;
 			Assert.Equal("Tank", ind.Text);
 			Assert.Equal("Level", ind.ToolTipText);
-			chan.Value = Num(5);
 			AssertColours(ind, Color.Green, Color.Green);
 			chan.Value = Values.TypeMismatch;
 			AssertColours(ind, Color.White, Color.Black);
