@@ -191,6 +191,8 @@ namespace CyveDex.Controls
 
 			if (disposing && components != null)
 				components.Dispose();
+			if (disposing)
+				stringFormat.Dispose();
 
 			base.Dispose(disposing);
 		}
@@ -433,7 +435,7 @@ namespace CyveDex.Controls
 		/// </summary>
 		[
 		Category("Indicator"),
-		DefaultValue("CyveDex Button"),
+		DefaultValue(""),
 		DesignerSerializationVisibility(DesignerSerializationVisibility.Visible),
 		Browsable(true),
 		Description("Gets or sets the Text displayed on the Indicator")
